@@ -25,7 +25,7 @@ namespace SelbeRio.Interface.DRM.Code.Activation
         private ActivationResult CurrentDefaultFallback;
         private string KeyForReActtivate;
         private IDProviderBase IDProvider;
-        public const string API_BASE_URL = "https://api.activation.example";
+        public static readonly string API_BASE_URL = Environment.GetEnvironmentVariable("ACTIVATION_API_URL") ?? "https://api.activation.example";
 
         public delegate void ActivationResultRecivedHandler(ActivationResult result);
         public event ActivationResultRecivedHandler ActivationResultRecived;

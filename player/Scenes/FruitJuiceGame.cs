@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using SelbeRio.Visual;
+using UnityEngine;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        /// <summary>
+        /// FruitJuiceGame: a fruit prefab (one clickable child a fruit kind, named as its sound), a
+        /// juice-effect prefab (one coloured particle system a fruit), the sounds of each fruit and
+        /// each pair, the mixed colour of each pair, the juice and nine spawn points in a row.
+        /// </summary>
+        private static void FruitJuiceGame()
+        {
+            MainCamera();
+            string[] fruits = { "Apple", "Orange", "Grape" };
+            Color[] colours = { Color.red, new Color(1, 0.5f, 0), new Color(0.5f, 0, 0.5f) };
+            GameObject fruitPrefab = EngineHost.CreatePrefab("Fruit");
+            GameObject juicePrefab = EngineHost.CreatePrefab("FruitJuice");
+            List<string> sounds = new List<string>(fruits);
+            List<MixedColorDefinition> mixed = new List<MixedColorDefinition>();
+            for (int i = 0; i < fruits.Length; i++)
+            {
+                Button(fruits[i], fruitPrefab.transform).AddComponent<JuiceFruit>().type = (JuiceFruitType)i;
+                ParticleSystem.MainModule main = Obj(fruits[i] + " juice", juicePrefab.transform).AddComponent<ParticleSystem>().main;
+                main.startColor = colours[i];
+                MixedColorDefinition definition = new MixedColorDefinition { MainFruit = (JuiceFruitType)i, ColorsDefinitions = new FruitColorDefinition[fruits.Length - 1] };
+                for (int k = 0, n = 0; k < fruits.Length; k++)
+                {
+                    if (k == i)
+                        continue;
+                    definition.ColorsDefinitions[n++] = new FruitColorDefinition { SecondFruit = (JuiceFruitType)k, ResultColor = Color.Lerp(colours[i], colours[k], 0.5f) };
+                    if (k > i)
+                        sounds.Add(fruits[i] + " and " + fruits[k]);
+                }
+                mixed.Add(definition);
+            }
+
+            global::FruitJuiceGame game = Obj("FruitJuiceGame").AddComponent<global::FruitJuiceGame>();
+            Set(game, "_fruitClips", Clips(sounds.ToArray()));
+            Set(game, "_colorsDefinition", mixed);
+            Set(game, "_goodFXClip", Clip("good"));
+            Set(game, "_badFXClip", Clip("bad"));
+            Set(game, "_levelFinishClip", Clip("level finish"));
+            Set(game, "_badEffect", Effect("BadEffect"));
+            Set(game, "_fullEffect", Effect("FullEffect"));
+            Set(game, "_fruitPrefab", fruitPrefab.AddComponent<ObjectSequence>());
+            Set(game, "_fruitFXSequencePrefab", juicePrefab.AddComponent<ObjectSequence>());
+            Set(game, "_relistenButton", Button("ReListen", null, -8, 4.5f));
+            Set(game, "_juice", Sprite("Juice", null, 0, 1).transform);
+            Transform[] points = new Transform[9];
+            for (int i = 0; i < points.Length; i++)
+                points[i] = Obj("Point" + (i + 1), null, -8 + 2 * i, -3.5f).transform;
+            Set(game, "_points", points);
+        }
+    }
+}

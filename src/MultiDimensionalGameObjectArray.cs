@@ -1,0 +1,11 @@
+using SelbeRio.Common;
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MultiDimensionalGameObjectArray : MultiDimensionalArray<GameObject>
+{
+    public MultiDimensionalGameObjectArray(int size) : base(size)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelbeRio.Data
+{
+    /// <summary>
+    /// Marks a settings store (SaveDataManager).
+    /// </summary>
+    public interface ISettings
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace SelbeRio.Data
+{
+    public delegate void SettingsTypeDelegate(SettingsType type);
+}

@@ -1,0 +1,8 @@
+namespace SelbeRio.Interface.DRM.Code.Activation
+{
+    public enum ActivatorRequestType
+    {
+        Activate,
+        Verify
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelbeRio.Interface.DRM.Code.Activation
+{
+    public enum ActivatorStatus
+    {
+        DEMO,
+        ACTIVATED,
+        ERROR
+    }
+}
