@@ -6,7 +6,7 @@ namespace Player
     public static partial class Scenes
     {
         /// <summary>
-        /// ColorizeBallons: the big balloon (two kinds), two children holding 0 to 3 balloons,
+        /// ColorizeBallons: the big balloon (two kinds), two children holding 0 to 3 balloons (Holds0..Holds3),
         /// three small balloons for each, and the colour buttons named as their sounds.
         /// </summary>
         private static void ColorizeBallons()
@@ -30,7 +30,7 @@ namespace Player
             {
                 float x = c == 0 ? -6 : 6;
                 game.bigBaloonRenderers[c] = game.bigBaloon.transform.GetChild(c).GetComponent<SpriteRenderer>();
-                game.children[c] = Sequence("Child" + (c + 1), null, x, 0, false, Numbered("Holding", 4));
+                game.children[c] = Sequence("Child" + (c + 1), null, x, 0, false, "Holds0", "Holds1", "Holds2", "Holds3");
                 game.smallBaloons[c] = new MultiDimensionalGameObjectArray(3);
                 game.smallBaloonRenderers[c] = new MultiDimensionalSpriteRendererArray(3);
                 for (int k = 0; k < 3; k++)

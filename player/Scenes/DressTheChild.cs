@@ -7,7 +7,7 @@ namespace Player
     {
         /// <summary>
         /// DressTheChild: a set per kind of cloth (hidden until its turn) with the items to browse,
-        /// the same items on the child, a number per set, the two arrows and OK.
+        /// the same items on the child (not worn yet), a number per set, the two arrows and OK.
         /// </summary>
         private static void DressTheChild()
         {
@@ -32,6 +32,7 @@ namespace Player
                 game.items[i] = Sequence(kinds[i] + "s", game.sets[i].transform, 3, 0, false, items);
                 game.sets[i].SetActive(false);
                 game.itemsOnChild[i] = Sequence("Worn" + kinds[i], child, 0, 2 - 2 * i, false, items);
+                game.itemsOnChild[i].gameObject.SetActive(false);
                 game.numbers[i] = Sprite((i + 1).ToString(), null, 1 + 2 * i, 4).GetComponent<SpriteRenderer>();
             }
             game.arrows = new[] { Button("ArrowLeft", null, 1, 0), Button("ArrowRight", null, 5, 0) };

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using SelbeRio.Visual;
 using UnityEngine;
 
@@ -7,8 +8,8 @@ namespace Player
     public static partial class Scenes
     {
         /// <summary>
-        /// FruitJuiceGame: a fruit prefab (one clickable child a fruit kind, named as its sound), a
-        /// juice-effect prefab (one coloured particle system a fruit), the sounds of each fruit and
+        /// FruitJuiceGame: a fruit prefab (one clickable child a JuiceFruitType, named as its sound),
+        /// a juice-effect prefab (one coloured particle system a fruit), the sounds of each fruit and
         /// each pair, the mixed colour of each pair, the juice and nine spawn points in a row.
         /// </summary>
         private static void FruitJuiceGame()
@@ -18,27 +19,25 @@ namespace Player
             Color[] colours = { Color.red, new Color(1, 0.5f, 0), new Color(0.5f, 0, 0.5f) };
             GameObject fruitPrefab = EngineHost.CreatePrefab("Fruit");
             GameObject juicePrefab = EngineHost.CreatePrefab("FruitJuice");
-            List<string> sounds = new List<string>(fruits);
             List<MixedColorDefinition> mixed = new List<MixedColorDefinition>();
             for (int i = 0; i < fruits.Length; i++)
             {
                 Button(fruits[i], fruitPrefab.transform).AddComponent<JuiceFruit>().type = (JuiceFruitType)i;
                 ParticleSystem.MainModule main = Obj(fruits[i] + " juice", juicePrefab.transform).AddComponent<ParticleSystem>().main;
                 main.startColor = colours[i];
-                MixedColorDefinition definition = new MixedColorDefinition { MainFruit = (JuiceFruitType)i, ColorsDefinitions = new FruitColorDefinition[fruits.Length - 1] };
-                for (int k = 0, n = 0; k < fruits.Length; k++)
+                mixed.Add(new MixedColorDefinition
                 {
-                    if (k == i)
-                        continue;
-                    definition.ColorsDefinitions[n++] = new FruitColorDefinition { SecondFruit = (JuiceFruitType)k, ResultColor = Color.Lerp(colours[i], colours[k], 0.5f) };
-                    if (k > i)
-                        sounds.Add(fruits[i] + " and " + fruits[k]);
-                }
-                mixed.Add(definition);
+                    MainFruit = (JuiceFruitType)i,
+                    ColorsDefinitions = Enumerable.Range(0, fruits.Length).Select(k => new FruitColorDefinition
+                    {
+                        SecondFruit = (JuiceFruitType)k,
+                        ResultColor = Color.Lerp(colours[i], colours[k], 0.5f)
+                    }).ToArray()
+                });
             }
 
             global::FruitJuiceGame game = Obj("FruitJuiceGame").AddComponent<global::FruitJuiceGame>();
-            Set(game, "_fruitClips", Clips(sounds.ToArray()));
+            Set(game, "_fruitClips", Clips("Apple", "Orange", "Grape", "Apple and Orange", "Apple and Grape", "Orange and Grape"));
             Set(game, "_colorsDefinition", mixed);
             Set(game, "_goodFXClip", Clip("good"));
             Set(game, "_badFXClip", Clip("bad"));

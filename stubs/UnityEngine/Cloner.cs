@@ -20,7 +20,9 @@ namespace UnityEngine
             GameObject clone = null;
             Engine.Deferred(() =>
             {
-                clone = CloneObject(source, parent, map);
+                // Built detached, so a parent inside the original is not cloned into itself.
+                clone = CloneObject(source, null, map);
+                clone.transform.SetParentRaw(parent);
                 clone.name = source.name + "(Clone)";
                 if (position.HasValue)
                 {

@@ -42,7 +42,7 @@ namespace UnityEngine
             }
         }
 
-        // Destroys every object without OnDestroy and clears time, input and everything pending; scene builders stay.
+        // Destroys every object without OnDestroy and clears input and everything pending; scene builders stay. Time runs on, as in one Unity process.
         public static void Reset()
         {
             Engine.Reset();
@@ -477,7 +477,6 @@ namespace UnityEngine
             _touching.Clear();
             _pendingScene = null;
             _deferAwake = 0;
-            FrameCount = 0;
             ActiveScene = "";
             Input.Clear();
             PlayerPrefs.Reload();

@@ -23,7 +23,6 @@ namespace Tests.Games
             Assert.True(Field<bool>(game, "canClick"));
 
             SoundClip prompt = sounds.getLayerByName("VOICE").getSoundByName(asked);
-            Do("wait 1");
             Assert.False(sounds.IsPlaying(prompt));
             Do("click ReListen");
             Assert.True(sounds.IsPlaying(prompt));

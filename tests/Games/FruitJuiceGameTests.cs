@@ -28,7 +28,6 @@ namespace Tests.Games
             Assert.Equal(0, Field<Transform>(game, "_juice").localScale.y);
 
             SoundClip prompt = sounds.getLayerByName("VOICE").getSoundByName(Field<string>(game, "_askedJuiceString1"));
-            Do("wait 1");
             Assert.False(sounds.IsPlaying(prompt));
             Do("click ReListen");
             Assert.True(sounds.IsPlaying(prompt));

@@ -18,8 +18,11 @@ namespace Tests.Games
             SoundManager sounds = SoundManager.getInstance();
 
             // Once the prompt has played out, the re-listen button plays it again.
-            Do("wait 1", "click Relisten");
-            Assert.True(sounds.IsPlaying(Field<List<SoundClip>>(game, "_soundClips")[Field<int>(game, "leavesType")]));
+            SoundClip prompt = Field<List<SoundClip>>(game, "_soundClips")[Field<int>(game, "leavesType")];
+            Do("wait 1");
+            Assert.False(sounds.IsPlaying(prompt));
+            Do("click Relisten");
+            Assert.True(sounds.IsPlaying(prompt));
 
             // A leaf of the other colour: the bad sound, the leaf goes, the count stays.
             Leaves wrong = null;
@@ -29,6 +32,7 @@ namespace Tests.Games
             Assert.Equal(0, Field<int>(game, "_leavesCount"));
             Assert.True(sounds.IsPlaying(Field<SoundClip>(game, "_badFXSoundClip")));
 
+            // Five leaves of the asked colour, then five of the other one once the task has changed.
             for (int i = 0; i < 10; i++)
             {
                 Leaves leaf = null;

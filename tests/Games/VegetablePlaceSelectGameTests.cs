@@ -35,7 +35,7 @@ namespace Tests.Games
             Assert.Null(Find(copyPath));
             Assert.False(Field<bool>(game, "_askedVegetableFound"));
 
-            for (int round = 1; round <= 6; round++)
+            for (int round = 1; round <= 2 * Field<int>(game, "_maxAsks"); round++)
             {
                 RunUntil(() => !Field<bool>(game, "_askedVegetableFound"));
                 Do("click " + PathOf(Vegetable(Field<GameObject>(game, "_selectedVegetablePlace").transform)));

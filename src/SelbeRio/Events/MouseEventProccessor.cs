@@ -30,6 +30,10 @@ namespace SelbeRio.Events
             {
                 if (instance == null)
                 {
+                    instance = FindObjectOfType<MouseEventProccessor>();
+                }
+                if (instance == null)
+                {
                     GameObject go = new GameObject("MouseEventProccessor");
                     DontDestroyOnLoad(go);
                     instance = go.AddComponent<MouseEventProccessor>();
