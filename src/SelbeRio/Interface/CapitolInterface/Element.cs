@@ -46,7 +46,7 @@ namespace SelbeRio.Interface.CapitolInterface
                 try
                 {
 
-                    ElementID = int.Parse(gameObject.name.ToCharArray()[gameObject.name.Length - 1].ToString());
+                    ElementID = int.Parse(System.Text.RegularExpressions.Regex.Match(gameObject.name, @"\d+$").Value);
                 }
                 catch
                 {
