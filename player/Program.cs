@@ -24,7 +24,8 @@ namespace Player
             Scenes.RegisterAll();
             SceneManager.sceneLoaded += (s, mode) => Console.WriteLine("[scene] " + s.name);
             EngineHost.LoadScene(scene);
-            EngineHost.Frame();
+            // The first second runs before the first command, so the boot has opened its screen.
+            EngineHost.Run(1f);
 
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -6,7 +6,7 @@ namespace Player
     public static partial class Scenes
     {
         /// <summary>
-        /// ColorizeBallons: the big balloon (two kinds), two children holding 0 to 3 balloons (Holds0..Holds3),
+        /// ColorizeBallons: the big balloon (two kinds), two children holding 0 to 3 balloons,
         /// three small balloons for each, and the colour buttons named as their sounds.
         /// </summary>
         private static void ColorizeBallons()

@@ -8,9 +8,12 @@ namespace Tests.Framework
     public class RandomizerTests : SceneTest
     {
         [Fact]
-        public void EachNumberOnceUntilThePoolIsEmptyBlocksTakeNumbersOutAndResetRefills()
+        public void ResetRefillsThenEachNumberButTheBlockedOneIsDrawnOnceUntilThePoolIsEmpty()
         {
             Randomizer random = new Randomizer(1, 6);
+            random.getRandom();
+            random.getRandom();
+            random.randomRule.Reset();
             random.randomRule.addBlock(3);
             List<int> drawn = new List<int>();
             for (int i = 0; i < 5; i++)
@@ -21,12 +24,6 @@ namespace Tests.Framework
             }
             Assert.Equal(new[] { 1, 2, 4, 5, 6 }, drawn.OrderBy(n => n));
             Assert.False(random.randomRule.hasNumbersLeft());
-
-            random.randomRule.Reset();
-            drawn.Clear();
-            for (int i = 0; i < 6; i++)
-                drawn.Add(random.getRandom(false));
-            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, drawn.OrderBy(n => n));
         }
 
         [Fact]

@@ -58,19 +58,21 @@ namespace Tests.Framework
             List<(FadeState, float)> events = new List<(FadeState, float)>();
             fade.FadeEvent += (screen, state) => events.Add((state, Time.time));
 
+            float start = Time.time;
             fade.FadeInOut(1, 2);
             RunUntil(() => events.Count == 2, 6);
             Assert.Equal(FadeState.OPAQUE, events[0].Item1);
-            Assert.InRange(events[0].Item2, 1f, 1.1f);
+            Assert.InRange(events[0].Item2 - start, 1f, 1.1f);
             Assert.Equal(FadeState.INVISIBLE, events[1].Item1);
-            Assert.InRange(events[1].Item2, 4f, 4.2f);
+            Assert.InRange(events[1].Item2 - start, 4f, 4.2f);
         }
 
         [Fact]
         public void ParticleSystemCleanerRaisesDoneOnceWhenTheEffectEndsAndDestroysItsObject()
         {
             GameObject go = new GameObject("Effect");
-            go.AddComponent<ParticleSystem>().main.duration = 2;
+            ParticleSystem.MainModule main = go.AddComponent<ParticleSystem>().main;
+            main.duration = 2;
             ParticleSystemCleaner cleaner = go.AddComponent<ParticleSystemCleaner>();
             int done = 0;
             cleaner.ParticleSystemDone += effect => done++;
