@@ -65,6 +65,17 @@ namespace Tests
 
         protected static GameObject Find(string what) => Commands.Find(what);
 
+        /// <summary>
+        /// The object's path a/b/c, as the click command takes it.
+        /// </summary>
+        protected static string PathOf(GameObject o)
+        {
+            string path = o.name;
+            for (Transform t = o.transform.parent; t != null; t = t.parent)
+                path = t.name + "/" + path;
+            return path;
+        }
+
         protected static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
         /// <summary>

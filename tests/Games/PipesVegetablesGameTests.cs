@@ -25,20 +25,15 @@ namespace Tests.Games
                 {
                     // A wrong piece: the bad sound, the piece goes, the round stays open.
                     ObjectSequence wrong = pieces.First(p => p.CurrentChildIndex != missing);
-                    Do("click " + PathOf(wrong));
+                    Do("click " + PathOf(wrong.CurrentChild));
                     Assert.True(wrong == null);
                     Assert.False(Field<bool>(game, "_missingPipeFound"));
                     Assert.True(SoundManager.getInstance().IsPlaying(Field<SoundClip>(game, "_badFXSoundClip")));
                 }
-                Do("click " + PathOf(pieces.First(p => p != null && p.CurrentChildIndex == missing)));
+                Do("click " + PathOf(pieces.First(p => p != null && p.CurrentChildIndex == missing).CurrentChild));
                 Assert.True(Field<bool>(game, "_missingPipeFound"));
             }
             RunUntil(() => Scene == "Outro");
-        }
-
-        private static string PathOf(ObjectSequence piece)
-        {
-            return piece.transform.parent.name + "/" + piece.name + "/" + piece.CurrentChild.name;
         }
     }
 }

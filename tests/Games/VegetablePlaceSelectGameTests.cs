@@ -51,13 +51,5 @@ namespace Tests.Games
         {
             return place.GetChild(0).GetComponent<ObjectSequence>().CurrentChild;
         }
-
-        private static string PathOf(GameObject o)
-        {
-            string path = o.name;
-            for (Transform t = o.transform.parent; t != null; t = t.parent)
-                path = t.name + "/" + path;
-            return path;
-        }
     }
 }
