@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+
 namespace SelbeRio
 {
     /// <summary>
@@ -10,9 +13,11 @@ namespace SelbeRio
         public string PACKAGE_NAME = "minigames";
 
         /// <summary>
-        /// The product's activation secret is not part of this code, so it stays empty.
+        /// The product's activation secret is not part of this code: a value drawn at random (from
+        /// a cryptographic source) when the program starts stands in for it, so only what this run
+        /// signed verifies.
         /// </summary>
-        public string ACTIVATION_SECRET = "";
+        public string ACTIVATION_SECRET = Convert.ToHexString(RandomNumberGenerator.GetBytes(32));
 
         public string SAVEFILE_FOLDER_NAME = "SaveData";
         public string SETTINGS_FILE_NAME = "settings.json";

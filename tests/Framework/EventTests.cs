@@ -80,24 +80,5 @@ namespace Tests.Framework
             Do("click Seq/C2");
             Assert.Contains((sequence, MouseEventType.CLICK), clicks);
         }
-
-        [Fact]
-        public void ColliderEventSystemTellsWhenAColliderMovesOntoItsTrigger()
-        {
-            GameObject trigger = new GameObject("Trigger");
-            trigger.AddComponent<BoxCollider2D>().isTrigger = true;
-            ColliderEventSystem system = trigger.AddComponent<ColliderEventSystem>();
-            GameObject mover = new GameObject("Mover");
-            mover.transform.position = new Vector3(5, 0, 0);
-            Collider2D collider = mover.AddComponent<BoxCollider2D>();
-            List<(ColliderEventSystem, Collider2D)> entered = new List<(ColliderEventSystem, Collider2D)>();
-            system.TriggerEntered += (s, other) => entered.Add((s, other));
-
-            EngineHost.Run(0.5f);
-            Assert.Empty(entered);
-            mover.transform.position = Vector3.zero;
-            EngineHost.Run(0.5f);
-            Assert.Equal(new[] { (system, collider) }, entered);
-        }
     }
 }

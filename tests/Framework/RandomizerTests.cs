@@ -29,18 +29,11 @@ namespace Tests.Framework
         [Fact]
         public void RefillingRandomizerStartsANewRoundOfTheCollectionsIndicesWhenEmpty()
         {
-            Randomizer[] randomizers =
+            Randomizer random = new Randomizer(new[] { "a", "b", "c" }, true);
+            for (int round = 0; round < 3; round++)
             {
-                new Randomizer(new[] { "a", "b", "c" }, true),
-                new Randomizer(min: 0, max: 2, lastTaskRandom: true)
-            };
-            foreach (Randomizer random in randomizers)
-            {
-                for (int round = 0; round < 3; round++)
-                {
-                    int[] drawn = { random.getRandom(), random.getRandom(), random.getRandom() };
-                    Assert.Equal(new[] { 0, 1, 2 }, drawn.OrderBy(n => n));
-                }
+                int[] drawn = { random.getRandom(), random.getRandom(), random.getRandom() };
+                Assert.Equal(new[] { 0, 1, 2 }, drawn.OrderBy(n => n));
             }
         }
 

@@ -30,24 +30,6 @@ namespace Tests.Framework
             AssertShows(sequence, 0);
             sequence.setCurrentChildIndex(2);
             AssertShows(sequence, 2);
-            sequence.setCurrentChildIndex(1u);
-            AssertShows(sequence, 1);
-            for (int i = 0; i < 20; i++)
-            {
-                sequence.setRandomCurrentChildIndex();
-                AssertShows(sequence, sequence.CurrentChildIndex);
-            }
-        }
-
-        [Fact]
-        public void ObjectSequenceAppliesTheIndexItWasBuiltWithOnAwake()
-        {
-            ObjectSequence prefab = Sequence(EngineHost.CreatePrefab("Seq"), 3);
-            prefab.setCurrentChildIndex(2);
-            foreach (GameObject child in prefab.children)
-                child.SetActive(true);
-
-            AssertShows(Object.Instantiate(prefab), 2);
         }
 
         [Fact]

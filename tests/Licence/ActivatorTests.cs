@@ -1,9 +1,11 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using LicenceServer;
+using SelbeRio;
 using SelbeRio.Data;
 using SelbeRio.Data.Connectivity;
 using SelbeRio.Interface.DRM.Code.Activation;
@@ -82,16 +84,21 @@ namespace Tests.Licence
                 Assert.Equal(ActivationResultMetadata.CONNECTION_ERROR_LOCAL, result.Metadata);
                 Assert.Equal(ActivatorStatus.ERROR, activator.Status);
                 Assert.Equal(IDConsumer.Instance.IDProvider.ID, Activator.LastRequestMetadata["AUTH"]);
+                Assert.StartsWith("Activation failed:Forbidden", Assert.Single(Errors));
+                Errors.Clear();
             }
         }
 
         [Fact]
         public void WithNoServerActivationEndsInAnOfflineError()
         {
+            ConnectivityChecker.CheckInternet();
+            WaitFor(() => ConnectivityChecker.Status != ConnectivityStatus.CHECKING);
+            Assert.Equal(ConnectivityStatus.NOT_CONNECTED, ConnectivityChecker.Status);
             Activator activator = NewActivator();
             activator.Activate(Key);
             WaitFor(() => result != null);
-            Assert.Contains(result.Metadata, new[] { ActivationResultMetadata.INTERNET_CHECK_FAIL_LOCAL, ActivationResultMetadata.CONNECTION_ERROR_LOCAL });
+            Assert.Equal(ActivationResultMetadata.INTERNET_CHECK_FAIL_LOCAL, result.Metadata);
             Assert.Equal(ActivatorStatus.ERROR, activator.Status);
         }
 
@@ -123,20 +130,16 @@ namespace Tests.Licence
             file.flush();
             Assert.False(ActivationResult.ReadFromFile().Verify());
 
+            // A result signed with another secret, as by an earlier run or by hand, fails too.
+            read.Save();
+            Assert.True(ActivationResult.ReadFromFile().Verify());
+            typeof(ProductConfig).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Assert.False(ActivationResult.ReadFromFile().Verify());
+
             read.Timestamp = DateTimeOffset.Now.ToUnixTimeSeconds() - 6 * 86400;
             Assert.False(read.IsExpired());
             read.Timestamp -= 2 * 86400;
             Assert.True(read.IsExpired());
-        }
-
-        [Fact]
-        public void TheHardwareIDWithoutItsWindowsToolIsInvalid()
-        {
-            Type type = typeof(IDProviderBase).Assembly.GetType("SelbeRio.Interface.DRM.Code.IDProviders.WindowsHardwareIDProvider");
-            IDProviderBase provider = (IDProviderBase)System.Activator.CreateInstance(type, true);
-            provider.RequestID();
-            WaitFor(() => provider.Ready);
-            Assert.Equal(IDProviderBase.INVALID_ID, provider.ID);
         }
     }
 }

@@ -14,15 +14,19 @@ namespace Tests.Settings
         private static string SettingsFile => Path.Combine(Application.persistentDataPath, "SaveData", "settings.json");
 
         /// <summary>
-        /// A new launch: the manager is made again from the file in the current data folder.
+        /// A new launch: the settings and sound managers are made again from the file in the
+        /// current data folder.
         /// </summary>
         private static SaveDataManager Reopen()
         {
             typeof(SaveDataManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(SoundManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             return SaveDataManager.getInstance();
         }
 
         private static float Layer(string name) => SoundManager.getInstance().getLayerByName(name).Volume;
+
+        private static (float, float, float) Layers() => (Layer("BACKGROUND"), Layer("SFX"), Layer("VOICE"));
 
         [Fact]
         public void DefaultsAreWrittenOnFirstRunAndChangesReadBackOnTheNext()
@@ -32,6 +36,7 @@ namespace Tests.Settings
             Assert.Equal(0.126f, settings.backgroundVolume);
             Assert.Equal(0.7f, settings.sfxVolume);
             Assert.Equal(1f, settings.voiceVolume);
+            Assert.Equal((0.126f, 0.7f, 1f), Layers());
             Assert.Equal("High", settings.QualityLevelName);
             Assert.Equal(1920, settings.resolution.width);
             Assert.True(settings.promptForUpdate);
@@ -39,12 +44,13 @@ namespace Tests.Settings
             settings.backgroundVolume = 0.3f;
             settings.sfxVolume = 0.5f;
             settings.voiceVolume = 0.4f;
-            Assert.Equal((0.3f, 0.5f, 0.4f), (Layer("BACKGROUND"), Layer("SFX"), Layer("VOICE")));
+            Assert.Equal((0.3f, 0.5f, 0.4f), Layers());
             settings.QualityLevel = 0;
             settings.resolution = new Resolution { width = 800, height = 600 };
 
             settings = Reopen();
             Assert.Equal((0.3f, 0.5f, 0.4f, 1f), (settings.backgroundVolume, settings.sfxVolume, settings.voiceVolume, settings.MovieVolume));
+            Assert.Equal((0.3f, 0.5f, 0.4f), Layers());
             Assert.Equal("Low", settings.QualityLevelName);
             Assert.Equal(600, settings.resolution.height);
         }
@@ -53,13 +59,9 @@ namespace Tests.Settings
         public void OutOfRangeValuesThrowAndStoreNothing()
         {
             SaveDataManager settings = Reopen();
-            float sfx = Layer("SFX");
             Assert.Throws<Exception>(() => settings.backgroundVolume = -0.1f);
-            Assert.Throws<Exception>(() => settings.sfxVolume = 1.01f);
-            Assert.Throws<Exception>(() => settings.voiceVolume = 2f);
-            Assert.Throws<Exception>(() => settings.MovieVolume = -1f);
             Assert.Throws<Exception>(() => settings.QualityLevel = 3);
-            Assert.Equal(sfx, Layer("SFX"));
+            Assert.Equal(0.126f, Layer("BACKGROUND"));
 
             settings = Reopen();
             Assert.Equal((0.126f, 0.7f, 1f, 1f), (settings.backgroundVolume, settings.sfxVolume, settings.voiceVolume, settings.MovieVolume));

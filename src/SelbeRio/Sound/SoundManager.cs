@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SelbeRio.Interface.Data;
 using UnityEngine;
 
 namespace SelbeRio.Sound
@@ -22,6 +23,17 @@ namespace SelbeRio.Sound
         private readonly List<AudibleSound> _playing = new List<AudibleSound>();
 
         private GameObject _host;
+
+        /// <summary>
+        /// The layers start at the volumes the settings store holds.
+        /// </summary>
+        private SoundManager()
+        {
+            SaveDataManager settings = SaveDataManager.getInstance();
+            getLayerByName("BACKGROUND").Volume = settings.backgroundVolume;
+            getLayerByName("SFX").Volume = settings.sfxVolume;
+            getLayerByName("VOICE").Volume = settings.voiceVolume;
+        }
 
         public static SoundManager getInstance()
         {
