@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using SelbeRio.Visual;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Player
 {
@@ -13,7 +14,30 @@ namespace Player
     /// </summary>
     public static class Commands
     {
+        private static int loads;
+
+        static Commands()
+        {
+            SceneManager.sceneLoaded += (scene, mode) => loads++;
+        }
+
+        /// <summary>
+        /// Runs the command; a scene it switched to has started (run its first frame) when it returns,
+        /// as Unity shows no scene before its Start.
+        /// </summary>
         public static string Run(string line)
+        {
+            int seen = loads;
+            string answer = Execute(line);
+            while (seen != loads)
+            {
+                seen = loads;
+                EngineHost.Frame();
+            }
+            return answer;
+        }
+
+        private static string Execute(string line)
         {
             string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)

@@ -315,6 +315,8 @@ public class AssambleVehicles : CustomMainGameScript
     {
         Instantiate(poofEffect, fullVehicle.transform.position, Quaternion.identity);
 
+        leftVehicleClicked.CurrentChild.transform.GetChild(0).gameObject.SetActive(false);
+        rightVehicleClicked.CurrentChild.transform.GetChild(0).gameObject.SetActive(false);
         leftVehicleClicked.gameObject.SetActive(false);
         leftVehicleClicked = null;
 

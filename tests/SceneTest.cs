@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Player;
 using UnityEngine;
@@ -41,6 +42,7 @@ namespace Tests
             EngineHost.Reset();
             if (Directory.Exists(dataFolder))
                 Directory.Delete(dataFolder, true);
+            Assert.Empty(Errors);
         }
 
         private void OnLogged(LogType type, string message)
@@ -75,6 +77,11 @@ namespace Tests
                 path = t.name + "/" + path;
             return path;
         }
+
+        /// <summary>
+        /// The object's #id, as the `show` command lists it.
+        /// </summary>
+        protected static string IdOf(GameObject o) => "#" + EngineHost.SceneObjects.ToList().IndexOf(o);
 
         protected static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 

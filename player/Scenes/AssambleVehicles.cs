@@ -21,6 +21,7 @@ namespace Player
             game.goodEffect = Effect("GoodEffect");
             game.poofEffect = Effect("PoofEffect");
             game.fullEffect = Effect("FullEffect");
+            game.BorderColor = Color.yellow;
             game.fullVehicle = Sequence("Vehicle", null, 0, 1, false, vehicles);
             game.leftVehicles = new ObjectSequence[3];
             game.rightVehicles = new ObjectSequence[3];

@@ -6,15 +6,20 @@ namespace Player
     public static partial class Scenes
     {
         /// <summary>
-        /// BuildATower: two towers of big and small slots, each slot showing one of the four
-        /// colours, a flag per tower, and the blocks to click under "Blocks" (0 and 2 big, 1 and 3
-        /// small; 0 and 1 name the sounds in the script's order).
+        /// BuildATower: two towers of six big and small slots (the first five offer two blocks, the
+        /// sixth all four), each slot showing one of the four colours, a flag per tower, and the
+        /// blocks to click under "Blocks" (0 and 2 big, 1 and 3 small; 0 and 1 name the sounds in
+        /// the script's order).
         /// </summary>
         private static void BuildATower()
         {
             MainCamera();
             string[] colours = { "Red", "Blue", "Green", "Yellow" };
-            string[][] towers = { new[] { "Big", "Big", "Small" }, new[] { "Big", "Small", "Small" } };
+            string[][] towers =
+            {
+                new[] { "Big", "Big", "Small", "Big", "Small", "Small" },
+                new[] { "Big", "Small", "Small", "Big", "Big", "Small" }
+            };
             ObjectSequence sets = Sequence("Towers", null, 4, -3, false, "Tower1", "Tower2");
             MultiDimensionalSpriteArray[] setBlocks = new MultiDimensionalSpriteArray[towers.Length];
             GameObject[] flags = new GameObject[towers.Length];
@@ -23,8 +28,8 @@ namespace Player
                 Transform tower = sets.transform.GetChild(t);
                 setBlocks[t] = new MultiDimensionalSpriteArray(towers[t].Length);
                 for (int i = 0; i < towers[t].Length; i++)
-                    setBlocks[t].elements[i] = Sequence(towers[t][i], tower, 0, 1.5f * i, false, colours);
-                flags[t] = Sprite("Flag", tower, 0, 1.5f * towers[t].Length);
+                    setBlocks[t].elements[i] = Sequence(towers[t][i], tower, 0, 1.2f * i, false, colours);
+                flags[t] = Sprite("Flag", tower, 0, 1.2f * towers[t].Length);
             }
 
             GameObject blocks = Obj("Blocks");

@@ -8,7 +8,7 @@ namespace Player
     {
         /// <summary>
         /// A whole fruit shows, then its left half; three right halves to pick from, each showing
-        /// one of the fruits; the picked half joins the left one.
+        /// one of the fruits, hidden until the script shows them; the picked half joins the left one.
         /// </summary>
         private static void SlicedFruitsPuzzleGame()
         {
@@ -26,7 +26,10 @@ namespace Player
             Set(game, "_badEffect", Effect("BadEffect"));
             Set(game, "_fullEffect", Effect("FullEffect"));
             Set(game, "_fruitsSecondParts", Array.ConvertAll(fruits, f => Obj(f + "Join", null, -1, 0).transform));
-            Set(game, "_rightSlicedFruits", new[] { Sequence("Right1", null, 4, 3, true, fruits), Sequence("Right2", null, 4, 0, true, fruits), Sequence("Right3", null, 4, -3, true, fruits) });
+            ObjectSequence[] rights = { Sequence("Right1", null, 4, 3, true, fruits), Sequence("Right2", null, 4, 0, true, fruits), Sequence("Right3", null, 4, -3, true, fruits) };
+            foreach (ObjectSequence right in rights)
+                right.gameObject.SetActive(false);
+            Set(game, "_rightSlicedFruits", rights);
             Set(game, "_leftSlicedFruit", Sequence("Left", null, -2, 0, false, fruits));
             Set(game, "_fullFruitPrefab", whole.AddComponent<ObjectSequence>());
             Set(game, "_toAsk", 3);

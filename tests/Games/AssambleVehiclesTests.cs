@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SelbeRio.Sound;
 using SelbeRio.Visual;
 using Xunit;
@@ -31,6 +32,8 @@ namespace Tests.Games
             for (int round = 1; round <= game.toAsk; round++)
             {
                 RunUntil(() => Field<bool>(game, "canClick"));
+                foreach (ObjectSequence half in game.leftVehicles.Concat(game.rightVehicles))
+                    Assert.All(half.children, v => Assert.False(v.transform.GetChild(0).gameObject.activeSelf));
                 uint asked = game.fullVehicle.CurrentChildIndex;
                 Do("click " + Half(game.leftVehicles, asked, true).name, "click " + Half(game.rightVehicles, asked, true).name);
                 Assert.False(Field<bool>(game, "canClick"));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using SelbeRio.Sound;
 using SelbeRio.Visual;
 using UnityEngine;
@@ -32,7 +33,18 @@ namespace Tests.Games
 
             int blocks = game.setBlocks[Field<int>(game, "setIndex")].Length;
             for (int i = 0; i < blocks; i++)
-                Do("click Blocks/" + Asked(game).name, "wait 3");
+            {
+                // The first five blocks offer the asked colour in both sizes; from the sixth on all
+                // four show, the two others in other colours.
+                ObjectSequence asked = Asked(game);
+                if (i >= 5)
+                {
+                    Assert.All(game.blocksToClick, b => Assert.True(b.gameObject.activeSelf));
+                    Assert.Equal(2, game.blocksToClick.Count(b => b.CurrentChildIndex == asked.CurrentChildIndex));
+                }
+                Do("click " + IdOf(game.blocksToClick.First(b => b.gameObject.activeSelf && b.name == asked.name
+                    && b.CurrentChildIndex == asked.CurrentChildIndex).gameObject), "wait 3");
+            }
             RunUntil(() => Scene == "Outro");
         }
 

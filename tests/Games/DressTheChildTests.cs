@@ -14,6 +14,7 @@ namespace Tests.Games
 
             Do("click ArrowLeft");
             Assert.Equal(2u, game.items[0].CurrentChildIndex);
+            Assert.True(game.items[0].CurrentChild.activeInHierarchy);
             Do("click OK", "click OK");
             Assert.Equal(2u, game.itemsOnChild[0].CurrentChildIndex);
             Assert.True(game.itemsOnChild[0].gameObject.activeSelf);
@@ -24,7 +25,9 @@ namespace Tests.Games
             for (int set = 1; set < game.sets.Length; set++)
             {
                 RunUntil(() => Field<bool>(game, "canClick"));
-                Do("click ArrowRight", "click OK");
+                Do("click ArrowRight");
+                Assert.True(game.items[set].CurrentChild.activeInHierarchy);
+                Do("click OK");
                 Assert.Equal(1u, game.itemsOnChild[set].CurrentChildIndex);
             }
             RunUntil(() => Scene == "Outro");

@@ -29,7 +29,12 @@ namespace Tests.Games
             Assert.True(sounds.IsPlaying(prompt));
 
             for (int i = 0; i < 2 * game.childCloths[set].Length; i++)
-                Do("click " + Asked(game), "wait 1");
+            {
+                GameObject worn = game.childCloths[Field<int>(game, "setIndex")][Field<int>(game, "clothIndex")];
+                Do("click " + worn.name);
+                Assert.True(worn.activeInHierarchy);
+                Do("wait 1");
+            }
             RunUntil(() => Scene == "Outro");
         }
 

@@ -33,6 +33,9 @@ namespace Tests.Games
             {
                 RunUntil(() => Field<bool>(game, "canClick"));
                 int set = Field<int>(game, "setIndex");
+                uint type = (uint)Field<int>(game, "goodItemTypeIndex");
+                Assert.All(game.goodItems[set].elements, i => Assert.True(i.CurrentChild.activeInHierarchy && i.CurrentChildIndex == type));
+                Assert.All(game.badItems[set].elements, i => Assert.NotEqual(type, i.CurrentChildIndex));
                 foreach (ObjectSequence item in game.goodItems[set].elements)
                     Do("click " + item.name);
                 Assert.True(game.shapes[set].activeSelf);

@@ -32,13 +32,19 @@ namespace Tests.Games
             Do("click ReListen");
             Assert.True(sounds.IsPlaying(prompt));
 
+            // Three single juices, then one mixed of two fruits.
+            List<string> juices = new List<string>();
             for (int i = 0; i < 40 && Scene != "Outro"; i++)
             {
+                string juice = Field<string>(game, "_askedJuiceString1");
+                if (juices.LastOrDefault() != juice)
+                    juices.Add(juice);
                 GameObject fruit = Field<List<int>>(game, "_selectedGoodFruitIndexes")
                     .Select(k => Find(fruits.children[k].name)).FirstOrDefault(f => f != null);
                 Do("click " + fruit.name, "wait 1.5");
             }
             RunUntil(() => Scene == "Outro");
+            Assert.Equal(new[] { false, false, false, true }, juices.Select(j => j.Contains(" and ")));
         }
     }
 }

@@ -33,10 +33,20 @@ namespace Tests.Games
             Assert.True(sounds.IsPlaying(Field<SoundClip>(game, "_badFXSoundClip")));
 
             // Five leaves of the asked colour, then five of the other one once the task has changed.
+            int first = Field<int>(game, "leavesType");
             for (int i = 0; i < 10; i++)
             {
                 Leaves leaf = null;
                 RunUntil(() => !Field<bool>(game, "_taskChanged") && (leaf = Flying(game, true)) != null);
+                if (i == 5)
+                {
+                    // The second task asks for the other colour: its background and box show.
+                    int second = Field<int>(game, "leavesType");
+                    Assert.NotEqual(first, second);
+                    Assert.Equal((uint)second, Field<ObjectSequence>(game, "_background").CurrentChildIndex);
+                    Assert.True(Find(second == 0 ? "YellowBox" : "RedBox") != null);
+                    Assert.Null(Find(second == 0 ? "RedBox" : "YellowBox"));
+                }
                 Do("click " + Id(leaf));
             }
             RunUntil(() => Scene == "Outro", 1);
@@ -54,8 +64,7 @@ namespace Tests.Games
         // The leaf's shown picture, by its #id as the `show` command lists it.
         private static string Id(Leaves leaf)
         {
-            GameObject picture = leaf.CurrentChild.GetComponent<ObjectSequence>().CurrentChild;
-            return "#" + EngineHost.SceneObjects.ToList().IndexOf(picture);
+            return IdOf(leaf.CurrentChild.GetComponent<ObjectSequence>().CurrentChild);
         }
     }
 }

@@ -14,6 +14,8 @@ namespace Tests.Games
             Load("cap1game14");
             SlicedFruitsPuzzleGame game = Get<SlicedFruitsPuzzleGame>();
             ObjectSequence left = Field<ObjectSequence>(game, "_leftSlicedFruit");
+            Do("wait 1");
+            Assert.DoesNotContain(Field<ObjectSequence[]>(game, "_rightSlicedFruits"), h => h.gameObject.activeSelf);
 
             for (int round = 0; round < 3; round++)
             {

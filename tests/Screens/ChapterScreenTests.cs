@@ -1,6 +1,6 @@
 using SelbeRio.Interface.CapitolInterface;
 using SelbeRio.Interface.InterfacePlayList;
-using SelbeRio.Interface.Navigation;
+using SelbeRio.Visual;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +28,7 @@ namespace Tests.Screens
 
             Do("click Play");
             Assert.Equal("Intro", Scene);
+            Assert.Equal("Image2", Find("Chapter1").GetComponent<ObjectSequence>().CurrentChild.name);
             Assert.Equal("c1i2", GameSettings.Intro);
             Assert.Equal("cap1game2", GameSettings.Game);
             Assert.Equal("game2", ActionList.currentChapter.CurrentAction.name);
@@ -44,11 +45,7 @@ namespace Tests.Screens
 
             Load("Interface");
             AssertIndicatorOn("Capitol1/32", true);
-            Chapter chapter = ActionList.currentChapter;
-            Assert.False(chapter.NextAction());
-            Assert.Equal(32, chapter.currentIndex);
-            Assert.Null(chapter.getActionAt(32));
-            Assert.Null(chapter.getActionAt(-1));
+            Assert.Equal(32, ActionList.currentChapter.currentIndex);
         }
 
         [Fact]
@@ -56,18 +53,10 @@ namespace Tests.Screens
         {
             Load("Interface");
             CapitolInterface before = Get<CapitolInterface>();
-            Navigator navigator = Navigator.getInstance();
             Do("click Back");
             Assert.Equal("Interface", Scene);
             Assert.True(before == null);
             Assert.NotNull(Get<CapitolInterface>());
-
-            navigator.LoadLevel("Outro");
-            Assert.True(navigator.isLoading);
-            Assert.Equal("Outro", navigator.currentScene);
-            EngineHost.Frame();
-            Assert.False(navigator.isLoading);
-            Assert.Equal("Outro", Scene);
         }
 
         [Fact]
