@@ -95,12 +95,12 @@ namespace DG.Tweening
             {
                 List<Vector3> points = new List<Vector3> { start };
                 points.AddRange(waypoints);
-                return PathPoint(points, pathType, Math.Max(0f, Math.Min(1f, t)));
+                return PathPoint(points, Math.Max(0f, Math.Min(1f, t)));
             };
             return tweener;
         }
 
-        private static Vector3 PathPoint(List<Vector3> points, PathType pathType, float t)
+        private static Vector3 PathPoint(List<Vector3> points, float t)
         {
             int segments = points.Count - 1;
             float total = 0f;
@@ -119,10 +119,6 @@ namespace DG.Tweening
                 if (remaining <= length || i == segments - 1)
                 {
                     float u = length > 0f ? Math.Min(1f, remaining / length) : 1f;
-                    if (pathType == PathType.Linear)
-                    {
-                        return Vector3.LerpUnclamped(points[i], points[i + 1], u);
-                    }
                     Vector3 p0 = points[Math.Max(0, i - 1)];
                     Vector3 p3 = points[Math.Min(segments, i + 2)];
                     return CatmullRom(p0, points[i], points[i + 1], p3, u);

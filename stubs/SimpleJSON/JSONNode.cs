@@ -53,10 +53,6 @@ namespace SimpleJSON
                 }
                 return Convert.ToString(v.Value, CultureInfo.InvariantCulture);
             }
-            set
-            {
-                Set(value == null ? JValue.CreateNull() : new JValue(value));
-            }
         }
 
         public bool AsBool

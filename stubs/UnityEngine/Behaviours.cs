@@ -80,22 +80,6 @@ namespace UnityEngine
             coroutine.Step();
             return coroutine;
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            routine?.Stop();
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine coroutine in Engine.Coroutines.ToArray())
-            {
-                if (coroutine.owner == this)
-                {
-                    coroutine.Stop();
-                }
-            }
-        }
     }
 
     public class YieldInstruction
@@ -123,18 +107,6 @@ namespace UnityEngine
         public void Reset()
         {
         }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting => !_predicate();
     }
 
     // A running coroutine: a stack of enumerators (a yielded IEnumerator runs nested) and what it waits for.

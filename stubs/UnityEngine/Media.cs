@@ -40,16 +40,15 @@ namespace UnityEngine
         }
     }
 
-    // Plays nothing; isPlaying holds for the clip's length of game time (always while looping).
+    // Plays nothing; isPlaying holds for the clip's length of game time.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
         private bool _playing;
         private double _startedAt;
 
-        public bool isPlaying => _playing && clip != null && (loop || Engine.Now - _startedAt < clip.length - Engine.Epsilon);
+        public bool isPlaying => _playing && clip != null && Engine.Now - _startedAt < clip.length - Engine.Epsilon;
 
         public void Play()
         {
@@ -93,12 +92,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        // The state last passed to Play.
-        public string currentState { get; private set; } = "";
-
         public void Play(string stateName)
         {
-            currentState = stateName;
         }
     }
 
@@ -124,11 +119,6 @@ namespace UnityEngine
         {
             _playing = true;
             _startedAt = Engine.Now;
-        }
-
-        public void Stop()
-        {
-            _playing = false;
         }
 
         internal override bool WantsAwake => true;
@@ -177,7 +167,6 @@ namespace UnityEngine
     // Orthographic: Screen.width x Screen.height pixels map to the view centred on the camera's position.
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         // The first active camera whose object is tagged "MainCamera".

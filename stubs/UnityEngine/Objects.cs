@@ -262,19 +262,13 @@ namespace UnityEngine
 
         public Vector3 lossyScale => _parent == null ? localScale : Scale(_parent.lossyScale, localScale);
 
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value, true);
-        }
+        public Transform parent => _parent;
 
         public Transform root => _parent == null ? this : _parent.root;
 
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
-
-        public Transform Find(string name) => children.Find(t => t.name == name);
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 

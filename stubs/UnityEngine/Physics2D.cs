@@ -7,17 +7,8 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
-        internal Vector2 Centre
-        {
-            get
-            {
-                Vector3 scale = transform.lossyScale;
-                Vector3 position = transform.position;
-                return new Vector2(position.x + offset.x * scale.x, position.y + offset.y * scale.y);
-            }
-        }
+        internal Vector2 Centre => transform.position;
 
         public abstract bool OverlapPoint(Vector2 point);
     }
@@ -65,12 +56,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            Collider2D[] all = OverlapPointAll(point);
-            return all.Length > 0 ? all[0] : null;
-        }
-
         // Latest created first.
         public static Collider2D[] OverlapPointAll(Vector2 point)
         {

@@ -119,12 +119,6 @@ namespace UnityEngine
         {
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented));
         }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
     }
 
     public struct Resolution
@@ -143,16 +137,9 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        private static int _level = 2;
+        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
 
-        public static string[] names => new[] { "Low", "Medium", "High" };
-
-        public static int GetQualityLevel() => _level;
-
-        public static void SetQualityLevel(int index)
-        {
-            _level = Mathf.Clamp(index, 0, names.Length - 1);
-        }
+        public static int GetQualityLevel() => 5;
     }
 
     // Loads from the Resources folder copied beside the program: .wav as AudioClip, .txt/.json as TextAsset.
@@ -222,9 +209,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
-        Space,
-        Escape,
         UpArrow,
         DownArrow
     }
@@ -246,11 +230,7 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) => button == 0 && _mouseUp;
 
-        public static bool GetMouseButton(int button) => button == 0 && _mouseHeld;
-
         public static bool GetKeyDown(KeyCode key) => _keysDown.Contains(key);
-
-        public static bool GetKey(KeyCode key) => _keysDown.Contains(key);
 
         internal static void BeginFrame()
         {

@@ -47,7 +47,7 @@ namespace Tests.Framework
             Mouse("A", true);
             AssertEvents("A MOUSE_DOWN");
             Mouse("A", false);
-            AssertEvents("A MOUSE_UP", "A CLICK");
+            AssertEvents("A CLICK");
 
             Do("wait 1");
             Mouse("A", true);
@@ -55,11 +55,11 @@ namespace Tests.Framework
             AssertEvents("A MOUSE_DOWN");
 
             Do("wait 1", "doubleclick A");
-            AssertEvents("A MOUSE_DOWN", "A MOUSE_UP", "A CLICK", "A MOUSE_DOWN", "A MOUSE_UP", "A CLICK", "A DOUBLE_CLICK");
+            AssertEvents("A MOUSE_DOWN", "A CLICK", "A MOUSE_DOWN", "A CLICK", "A DOUBLE_CLICK");
             Do("wait 1", "click A", "wait 1", "click A");
-            AssertEvents("A MOUSE_DOWN", "A MOUSE_UP", "A CLICK", "A MOUSE_DOWN", "A MOUSE_UP", "A CLICK");
+            AssertEvents("A MOUSE_DOWN", "A CLICK", "A MOUSE_DOWN", "A CLICK");
             Do("doubleclick B");
-            AssertEvents("B MOUSE_DOWN", "B MOUSE_UP", "B CLICK", "B MOUSE_DOWN", "B MOUSE_UP", "B CLICK");
+            AssertEvents("B MOUSE_DOWN", "B CLICK", "B MOUSE_DOWN", "B CLICK");
 
             MouseEventProccessor.Instance.captureEvents = false;
             Do("wait 1", "click A");

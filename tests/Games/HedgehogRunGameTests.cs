@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using SelbeRio.Sound;
 using UnityEngine;
@@ -32,7 +33,7 @@ namespace Tests.Games
             GameObject next = EngineHost.SceneObjects
                 .Where(o => o.activeInHierarchy && o.CompareTag("Obstacle") && o.transform.position.x > me.x - 1)
                 .OrderBy(o => o.transform.position.x).FirstOrDefault();
-            if (next != null && next.transform.position.x - me.x < 5 && Mathf.Abs(next.transform.position.y - 3.5f * lane) < 1)
+            if (next != null && next.transform.position.x - me.x < 5 && Math.Abs(next.transform.position.y - 3.5f * lane) < 1)
                 Do(lane == 1 ? "key down" : "key up");
             return false;
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using SelbeRio.Sound;
@@ -58,7 +59,7 @@ namespace Tests.Games
             int type = Field<int>(game, "leavesType");
             return EngineHost.SceneObjects.Select(o => o.GetComponent<Leaves>())
                 .FirstOrDefault(l => l != null && l.gameObject.activeInHierarchy && l.IsClickable
-                    && (l.CurrentChildIndex == type) == asked && Mathf.Abs(l.transform.position.x) < 7);
+                    && (l.CurrentChildIndex == type) == asked && Math.Abs(l.transform.position.x) < 7);
         }
 
         // The leaf's shown picture, by its #id as the `show` command lists it.

@@ -37,7 +37,7 @@ namespace Tests.Settings
             Assert.Equal(0.7f, settings.sfxVolume);
             Assert.Equal(1f, settings.voiceVolume);
             Assert.Equal((0.126f, 0.7f, 1f), Layers());
-            Assert.Equal("High", settings.QualityLevelName);
+            Assert.Equal("Ultra", settings.QualityLevelName);
             Assert.Equal(1920, settings.resolution.width);
             Assert.True(settings.promptForUpdate);
 
@@ -51,7 +51,7 @@ namespace Tests.Settings
             settings = Reopen();
             Assert.Equal((0.3f, 0.5f, 0.4f, 1f), (settings.backgroundVolume, settings.sfxVolume, settings.voiceVolume, settings.MovieVolume));
             Assert.Equal((0.3f, 0.5f, 0.4f), Layers());
-            Assert.Equal("Low", settings.QualityLevelName);
+            Assert.Equal("Very Low", settings.QualityLevelName);
             Assert.Equal(600, settings.resolution.height);
         }
 
@@ -60,12 +60,12 @@ namespace Tests.Settings
         {
             SaveDataManager settings = Reopen();
             Assert.Throws<Exception>(() => settings.backgroundVolume = -0.1f);
-            Assert.Throws<Exception>(() => settings.QualityLevel = 3);
+            Assert.Throws<Exception>(() => settings.QualityLevel = 6);
             Assert.Equal(0.126f, Layer("BACKGROUND"));
 
             settings = Reopen();
             Assert.Equal((0.126f, 0.7f, 1f, 1f), (settings.backgroundVolume, settings.sfxVolume, settings.voiceVolume, settings.MovieVolume));
-            Assert.Equal(2, settings.QualityLevel);
+            Assert.Equal(5, settings.QualityLevel);
         }
 
         [Fact]
@@ -86,7 +86,7 @@ namespace Tests.Settings
             Assert.Equal(("Ana", 3, true, 1.5f), (name, level, seen, speed));
             Assert.False(settings.GetCustom("ratio", out float ratio));
             Assert.Equal(0f, ratio);
-            Assert.Equal(2, settings.QualityLevel);
+            Assert.Equal(5, settings.QualityLevel);
         }
 
         [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace SelbeRio.Events
 {
     /// <summary>
-    /// Reads the mouse each frame and sends MOUSE_DOWN, MOUSE_UP, CLICK and DOUBLE_CLICK to the
+    /// Reads the mouse each frame and sends MOUSE_DOWN, CLICK and DOUBLE_CLICK to the
     /// MouseEventSystem and SequenceMouseEvent of the topmost clickable object under it.
     /// </summary>
     public class MouseEventProccessor : MonoBehaviour
@@ -65,7 +65,6 @@ namespace SelbeRio.Events
             {
                 return;
             }
-            Send(target, MouseEventType.MOUSE_UP);
             Send(target, MouseEventType.CLICK);
 
             if (target == _lastClicked && Time.time - _lastClickTime <= DOUBLE_CLICK_TIME)

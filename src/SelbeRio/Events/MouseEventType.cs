@@ -10,7 +10,6 @@ namespace SelbeRio.Events
         MOUSE_CLICK = CLICK,
         MOUSE_DOWN,
         MouseDown = MOUSE_DOWN,
-        MOUSE_UP,
         DOUBLE_CLICK
     }
 }
