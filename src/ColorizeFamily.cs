@@ -106,7 +106,7 @@ public class ColorizeFamily : CustomMainGameScript
     {
         if (!rndFamilyMember.randomRule.hasNumbersLeft())
         {
-            _goodFXSoundclip.Play();
+            _endRoundFXSoundclip.Play();
             Instantiate(fullEffect, Vector3.zero, Quaternion.identity).ParticleSystemDone += this.FullEffectDone;
         }
         else

@@ -108,10 +108,10 @@ public class DressTheChildren : CustomMainGameScript {
                     _endRoundFXSoundclip.Play();
                     Instantiate(fullEffect, Vector3.zero, Quaternion.identity).ParticleSystemDone += GoodEffectDone;
                 } else {
-                    _goodFXSoundclip.Play();
                     clothIndex++;
                     _lastSoundName = childCloths[setIndex][clothIndex].name;
                     PlaySound(_lastSoundName);
+                    _goodFXSoundclip.Play();
                     Debug.Log($"cloth asked: {childCloths[setIndex][clothIndex].name}");
                     alreadyClicked = new List<GameObject>();
                     canClick = true;

@@ -124,7 +124,7 @@ public class FindTheMissingOne : CustomMainGameScript
 
                 do
                 {
-                    big = rndBadToy.getRandom();
+                    big = rndBadToy.getRandom() * 2;
                     int colorIndex2 = coloredIndex != 0 ? 0 : 1;
                     badIndex = big + colorIndex2;
                 } while (alreadyUsed.Contains(badIndex));

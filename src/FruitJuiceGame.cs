@@ -216,6 +216,7 @@ public class FruitJuiceGame : CustomMainGameScript
                 if (!currentRandomizer.randomRule.hasNumbersLeft())
                 {
                     currentRandomizer.randomRule.Reset();
+                    currentRandomizer.randomRule.addBlock(goodFruitToDrink);
                 }
                 fruit.setCurrentChildIndex(currentRandomizer.getRandom());
             }

@@ -62,6 +62,7 @@ public class SlicedFruitsPuzzleGame : CustomMainGameScript
     {
         _leftSlicedFruit.gameObject.SetActive(false);
         _leftSlicedFruit.setCurrentChildIndex(_fruitRandom.getRandom(false));
+        _leftSlicedFruit.CurrentChild.GetComponent<SpriteRenderer>().DOFade(1, 0);
 
         var fruit = Instantiate(_fullFruitPrefab);
         fruit.transform.DOScale(1, 0.5f).From(0).SetEase(Ease.OutBack);

@@ -32,7 +32,7 @@ namespace Player
             Set(game, "_rightSlicedFruits", rights);
             Set(game, "_leftSlicedFruit", Sequence("Left", null, -2, 0, false, fruits));
             Set(game, "_fullFruitPrefab", whole.AddComponent<ObjectSequence>());
-            Set(game, "_toAsk", 3);
+            Set(game, "_toAsk", 5);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using SelbeRio.Sound;
 using Xunit;
 
@@ -16,6 +17,9 @@ namespace Tests.Games
                 RunUntil(() => Field<bool>(game, "canClick"));
                 int right = Field<int>(game, "correctDownToyIndex");
                 Assert.Equal(game.upToys[0].CurrentChild.name, game.downToys[right].CurrentChild.name);
+                // Every other toy below shows the other colour.
+                bool coloured = game.upToys[0].CurrentChild.name.EndsWith("Coloured");
+                Assert.All(game.downToys.Where((toy, i) => i != right), toy => Assert.NotEqual(coloured, toy.CurrentChild.name.EndsWith("Coloured")));
                 if (round == 1)
                 {
                     int wrong = (right + 1) % game.downToys.Length;

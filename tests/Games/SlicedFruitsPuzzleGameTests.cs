@@ -1,6 +1,7 @@
 using System.Linq;
 using SelbeRio.Sound;
 using SelbeRio.Visual;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Games
@@ -17,10 +18,12 @@ namespace Tests.Games
             Do("wait 1");
             Assert.DoesNotContain(Field<ObjectSequence[]>(game, "_rightSlicedFruits"), h => h.gameObject.activeSelf);
 
-            for (int round = 0; round < 3; round++)
+            // Five rounds of four fruits: the fifth shows a fruit again, faded out when it was last done.
+            for (int round = 0; round < 5; round++)
             {
                 RunUntil(() => left.gameObject.activeSelf && Field<bool>(game, "_canClick") && Field<int>(game, "_asked") == round);
                 Do("wait 0.1");
+                Assert.Equal(1f, left.CurrentChild.GetComponent<SpriteRenderer>().color.a);
                 ObjectSequence[] halves = Field<ObjectSequence[]>(game, "_rightSlicedFruits");
                 if (round == 0)
                 {
