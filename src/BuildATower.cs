@@ -100,28 +100,28 @@ public class BuildATower : CustomMainGameScript
     {
         rndBlock.randomRule.Reset();
 
-        int bigIndex, smallIndex;
+        int rightSizeIndex, otherSizeIndex;
 
         //set correct block indexes
         if (setBlocks[setIndex][blockIndex].name.ToLower().Contains("big"))
         {
             //we need a big block
-            bigIndex = Random.Range(0f, 1f) > 0.5f ? 0 : 2;
-            smallIndex = Random.Range(0f, 1f) > 0.5f ? 1 : 3;
+            rightSizeIndex = Random.Range(0f, 1f) > 0.5f ? 0 : 2;
+            otherSizeIndex = Random.Range(0f, 1f) > 0.5f ? 1 : 3;
         }
         else
         {
             //we need a small block
-            bigIndex = Random.Range(0f, 1f) > 0.5f ? 1 : 3;
-            smallIndex = Random.Range(0f, 1f) > 0.5f ? 0 : 2;
+            rightSizeIndex = Random.Range(0f, 1f) > 0.5f ? 1 : 3;
+            otherSizeIndex = Random.Range(0f, 1f) > 0.5f ? 0 : 2;
         }
 
         int cachedIndex = (int)setBlocks[setIndex][blockIndex].CurrentChildIndex;
-        blocksToClick[bigIndex].setCurrentChildIndex(cachedIndex);
-        blocksToClick[smallIndex].setCurrentChildIndex(cachedIndex);
+        blocksToClick[rightSizeIndex].setCurrentChildIndex(cachedIndex);
+        blocksToClick[otherSizeIndex].setCurrentChildIndex(cachedIndex);
 
         //set blocks
-        int bigOrSmall;
+        int otherShapeIndex;
         for (int i = 0; i < blocksToClick.Length; i++)
         {
             blocksToClick[i].gameObject.SetActive(true);
@@ -139,15 +139,15 @@ public class BuildATower : CustomMainGameScript
             else
             {
                 //populate normally
-                if (i == bigIndex || i == smallIndex)
+                if (i == rightSizeIndex || i == otherSizeIndex)
                     continue;
 
                 do
                 {
-                    bigOrSmall = rndBlock.getRandom();
-                } while (bigOrSmall == cachedIndex);
+                    otherShapeIndex = rndBlock.getRandom();
+                } while (otherShapeIndex == cachedIndex);
 
-                blocksToClick[i].setCurrentChildIndex(bigOrSmall);
+                blocksToClick[i].setCurrentChildIndex(otherShapeIndex);
             }
 
             //move block tween

@@ -95,8 +95,8 @@ public class ChooseEmotions : CustomMainGameScript {
         smallHeads[correctHeadIndex].setCurrentChildIndex(bigHeadIndex);
         smallHeads[correctHeadIndex].CurrentChild.GetComponent<ObjectSequence>().setCurrentChildIndex(bigHeadChildren[bigHeadIndex].CurrentChildIndex);
 
-        int headioWrong = rndSmallHead.getRandom();
-        smallHeads[headioWrong].setCurrentChildIndex(bigHeadIndex);
+        int wrongHeadIndex = rndSmallHead.getRandom();
+        smallHeads[wrongHeadIndex].setCurrentChildIndex(bigHeadIndex);
         int randomEmotions;
         //Se disse medo, ele nao quer a expressao de medo, se disse tristeza, ele nao quer a expressao de tristeza, mas pode usar tanto [2] como [3], se a expressao errada for de Bubu
         if (goodChildHeadIndex == 0 || goodChildHeadIndex == 1) //Medo
@@ -105,14 +105,14 @@ public class ChooseEmotions : CustomMainGameScript {
         } else { //Tristeza
             randomEmotions = Random.Range(0, 2);
         }
-        smallChildrenHeads[headioWrong][bigHeadIndex].setCurrentChildIndex(randomEmotions);
+        smallChildrenHeads[wrongHeadIndex][bigHeadIndex].setCurrentChildIndex(randomEmotions);
 
         //se disse medo, ele nao quer a expressao da Iris, se disse tristeza, ele nao quer a expressao da iris, mas pode usar tanto [2] como [3], se a expressao errada for de Bubu
-        headioWrong = rndSmallHead.getRandom();
+        wrongHeadIndex = rndSmallHead.getRandom();
         int falseChildrenIndex = bigHeadIndex != 0 ? 0 : 1;
-        smallHeads[headioWrong].setCurrentChildIndex(falseChildrenIndex);
+        smallHeads[wrongHeadIndex].setCurrentChildIndex(falseChildrenIndex);
         randomEmotions = Random.Range(0, 4);
-        smallChildrenHeads[headioWrong][falseChildrenIndex].setCurrentChildIndex(randomEmotions);
+        smallChildrenHeads[wrongHeadIndex][falseChildrenIndex].setCurrentChildIndex(randomEmotions);
 
         for (int i = 0; i < smallHeads.Length; ++i) {
             //reset grayscale

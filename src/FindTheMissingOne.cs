@@ -102,14 +102,14 @@ public class FindTheMissingOne : CustomMainGameScript
         int randomIndex;
         int badIndex;
 
-        int colorIndex = coloredIndex != 0 ? 0 : 1;
+        int otherColorIndex = coloredIndex != 0 ? 0 : 1;
 
-        alreadyUsed.Add(upToyIndex + colorIndex);
+        alreadyUsed.Add(upToyIndex + otherColorIndex);
         do
         {
             randomIndex = Random.Range(0, downToys.Length);
         } while (randomIndex == correctDownToyIndex);
-        downToys[randomIndex].setCurrentChildIndex(upToyIndex + colorIndex);
+        downToys[randomIndex].setCurrentChildIndex(upToyIndex + otherColorIndex);
 
         for (int i = 0; i < downToys.Length; i++)
         {
@@ -120,13 +120,13 @@ public class FindTheMissingOne : CustomMainGameScript
             //repopulate with scrap
             if (i != correctDownToyIndex && i != randomIndex)
             {
-                int big;
+                int badToyIndex;
 
                 do
                 {
-                    big = rndBadToy.getRandom() * 2;
+                    badToyIndex = rndBadToy.getRandom() * 2;
                     int colorIndex2 = coloredIndex != 0 ? 0 : 1;
-                    badIndex = big + colorIndex2;
+                    badIndex = badToyIndex + colorIndex2;
                 } while (alreadyUsed.Contains(badIndex));
 
                 downToys[i].setCurrentChildIndex(badIndex);

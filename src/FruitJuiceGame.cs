@@ -202,8 +202,8 @@ public class FruitJuiceGame : CustomMainGameScript
 
         for (int i = 0; i < _points.Length; i++)
         {
-            var randomPositonIndex_how = pointsRandomnes.getRandom();
-            var spawnPosition = _points[randomPositonIndex_how].position;
+            var randomPositionIndex = pointsRandomnes.getRandom();
+            var spawnPosition = _points[randomPositionIndex].position;
 
             ObjectSequence fruit = Instantiate(_fruitPrefab, spawnPosition, Quaternion.identity);
             _spawnedFruits.Add(fruit.gameObject);
@@ -253,8 +253,8 @@ public class FruitJuiceGame : CustomMainGameScript
 
         for (int i = 0; i < _points.Length; i++)
         {
-            var randomPositonIndex_how = pointsRandomnes.getRandom();
-            var spawnPosition = _points[randomPositonIndex_how].position;
+            var randomPositionIndex = pointsRandomnes.getRandom();
+            var spawnPosition = _points[randomPositionIndex].position;
 
             ObjectSequence fruit = Instantiate(_fruitPrefab, spawnPosition, Quaternion.identity);
             _spawnedFruits.Add(fruit.gameObject);

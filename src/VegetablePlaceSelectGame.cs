@@ -242,9 +242,9 @@ public class VegetablePlaceSelectGame : CustomMainGameScript
 
         if (_spawnedVegetables != null)
         {
-            foreach (GameObject _spawnedVegetable in _spawnedVegetables)
+            foreach (GameObject spawnedVegetable in _spawnedVegetables)
             {
-                Destroy(_spawnedVegetable);
+                Destroy(spawnedVegetable);
             }
         }
 

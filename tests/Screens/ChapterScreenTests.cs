@@ -24,7 +24,7 @@ namespace Tests.Screens
             AssertIndicatorOn("Capitol1/3", false);
             Do("click Capitol1/4");
             AssertIndicatorOn("Capitol1/4", true);
-            Assert.Same(Find("Capitol1/4"), Get<CapitolInterface>().ActiveELement.gameObject);
+            Assert.Same(Find("Capitol1/4"), Get<CapitolInterface>().ActiveElement.gameObject);
 
             Do("click Play");
             Assert.Equal("Intro", Scene);

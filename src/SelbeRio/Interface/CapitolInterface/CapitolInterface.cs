@@ -26,7 +26,7 @@ namespace SelbeRio.Interface.CapitolInterface
 
         public bool skipNoneVisual;
 
-        public Element ActiveELement
+        public Element ActiveElement
         {
             get { return _activeElement; }
             set { 
@@ -85,7 +85,7 @@ namespace SelbeRio.Interface.CapitolInterface
 
             if (act == null)
             {
-                ActiveELement = lessonElements[0];
+                ActiveElement = lessonElements[0];
                 return;
             }
             
@@ -108,7 +108,7 @@ namespace SelbeRio.Interface.CapitolInterface
             {
                 if (el.isSameElementMetadata(act.parseName()))
                 {
-                    ActiveELement = el;
+                    ActiveElement = el;
                     return;
                 }
             }
@@ -116,7 +116,7 @@ namespace SelbeRio.Interface.CapitolInterface
             {
                 if (el.isSameElementMetadata(act.parseName()))
                 {
-                    ActiveELement = el;
+                    ActiveElement = el;
                     return;
                 }
             }
@@ -131,7 +131,7 @@ namespace SelbeRio.Interface.CapitolInterface
         {
             if (type == MouseEventType.CLICK)
             {
-                ActionList.currentChapter.setCurrentActionFromElement(ActiveELement);
+                ActionList.currentChapter.setCurrentActionFromElement(ActiveElement);
                 ActionList.currentChapter.ProccessAction(false);
             }
         }
@@ -140,9 +140,9 @@ namespace SelbeRio.Interface.CapitolInterface
         {
             if (type == MouseEventType.CLICK)
             {
-                Element trgetElelement = targetObject.GetComponent<Element>();
+                Element targetElement = targetObject.GetComponent<Element>();
 
-                ActiveELement = trgetElelement;
+                ActiveElement = targetElement;
             }
 
             if (type == MouseEventType.DOUBLE_CLICK)
@@ -153,8 +153,8 @@ namespace SelbeRio.Interface.CapitolInterface
 
         void JumpTo()
         {
-            indicator.gameObject.transform.position = ActiveELement.gameObject.transform.position;
-            indicator.UpdateIndicator(ActiveELement);
+            indicator.gameObject.transform.position = ActiveElement.gameObject.transform.position;
+            indicator.UpdateIndicator(ActiveElement);
         }
 
         void Update()

@@ -60,13 +60,13 @@ namespace SelbeRio.Interface.InterfacePlayList
 
 		int compareNumberName(GameObject a, GameObject b)
 		{
-			int smallerA = int.Parse(a.name);
-			int smallerB = int.Parse(b.name);
+			int numberA = int.Parse(a.name);
+			int numberB = int.Parse(b.name);
 			
-			if (smallerA == smallerB)
+			if (numberA == numberB)
 				return 0;
 
-			if (smallerA < smallerB)
+			if (numberA < numberB)
 				return -1;
 			else
 				return 1;
