@@ -125,8 +125,7 @@ public class FindTheMissingOne : CustomMainGameScript
                 do
                 {
                     badToyIndex = rndBadToy.getRandom() * 2;
-                    int colorIndex2 = coloredIndex != 0 ? 0 : 1;
-                    badIndex = badToyIndex + colorIndex2;
+                    badIndex = badToyIndex + otherColorIndex;
                 } while (alreadyUsed.Contains(badIndex));
 
                 downToys[i].setCurrentChildIndex(badIndex);

@@ -335,8 +335,7 @@ public class FruitJuiceGame : CustomMainGameScript
                             // WIN GOOD!
                             _levelFinishSoundClip.Play();
                             // Spawn effect
-                            var effect_1 = Instantiate(_fullEffect, Vector3.zero, transform.rotation);
-                            effect_1.ParticleSystemDone += EffectComplete;
+                            Instantiate(_fullEffect, Vector3.zero, transform.rotation).ParticleSystemDone += EffectComplete;
                         }
                         else
                         {
@@ -370,8 +369,7 @@ public class FruitJuiceGame : CustomMainGameScript
 
                                 _juice.GetComponent<SpriteRenderer>().color = juiceResultColor;
                             }else{
-                                var prefabColor_2 = GetJuiceColorByIndex(fruitIndex);
-                                _juice.GetComponent<SpriteRenderer>().color = prefabColor_2;
+                                _juice.GetComponent<SpriteRenderer>().color = GetJuiceColorByIndex(fruitIndex);
                             }
                         }
                     }else if (_clickedFruitsIndexes.Count < 2){
@@ -389,7 +387,7 @@ public class FruitJuiceGame : CustomMainGameScript
                 
                 Debug.Log("Bad!");
                 _badFXSoundClip.Play();
-                var effect = Instantiate(_badEffect, fruit.transform.position, Quaternion.identity);
+                Instantiate(_badEffect, fruit.transform.position, Quaternion.identity);
             }
         }
     }

@@ -73,8 +73,7 @@ public class HedgehogRunGame : CustomMainGameScript
     {
         Debug.Log("GAME DONE!");
         _levelFinishSoundClip.Play();
-        var effect = Instantiate(_finishEffect, Vector3.zero, Quaternion.identity);
-        effect.ParticleSystemDone += EffectComplete;
+        Instantiate(_finishEffect, Vector3.zero, Quaternion.identity).ParticleSystemDone += EffectComplete;
     }
 
     private void EffectComplete(ParticleSystemEvent target)

@@ -176,15 +176,14 @@ public class PipesVegetablesGame : CustomMainGameScript
                             _levelFinishSoundClip.Play();
                             _pipePath.MissingPipeTransform.gameObject.SetActive(false);
                             _pipePath.WaterEffect.SetActive(true);
-                            var effect = Instantiate(_fullEffect, Vector3.zero, transform.rotation);
-                            effect.ParticleSystemDone += EffectComplete;
+                            Instantiate(_fullEffect, Vector3.zero, transform.rotation).ParticleSystemDone += EffectComplete;
                         }
                     );
                 }
                 else
                 {
                     _badFXSoundClip.Play();
-                    var effect = Instantiate(_badEffect, target.transform.position, transform.rotation);
+                    Instantiate(_badEffect, target.transform.position, transform.rotation);
                     Destroy(target.gameObject);
                 Debug.Log("BAD!");
                 }

@@ -124,8 +124,7 @@ public class SlicedFruitsPuzzleGame : CustomMainGameScript
                 fruit.DOMove(_fruitsSecondParts[type1].position, 0.5f).SetEase(Ease.OutExpo).OnComplete(() =>
                 {
                     _levelFinishSoundClip.Play();
-                    ParticleSystemCleaner effect = Instantiate(_fullEffect, Vector3.zero, transform.rotation);
-                    effect.ParticleSystemDone += EffectComplete;
+                    Instantiate(_fullEffect, Vector3.zero, transform.rotation).ParticleSystemDone += EffectComplete;
                 });
             }
             else

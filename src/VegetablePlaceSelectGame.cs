@@ -266,7 +266,7 @@ public class VegetablePlaceSelectGame : CustomMainGameScript
 
         Randomizer vegetablePlaceRandomiser = new Randomizer(places, false);
 
-        goodPlaceIndex = (int)vegetablePlaceRandomiser.getRandom(false);
+        goodPlaceIndex = vegetablePlaceRandomiser.getRandom(false);
 
         Debug.Log("goodPlaceIndex: " + goodPlaceIndex);
 
@@ -405,9 +405,7 @@ public class VegetablePlaceSelectGame : CustomMainGameScript
                     Instantiate(_goodEffect, target.transform.position, transform.rotation);
 
                     // This effect's completion, not the click, advances the round.
-                    ParticleSystemCleaner pScleaner = Instantiate(_fullEffect, Vector3.zero, Quaternion.identity);
-
-                    pScleaner.ParticleSystemDone += EffectComplete;
+                    Instantiate(_fullEffect, Vector3.zero, Quaternion.identity).ParticleSystemDone += EffectComplete;
                 }
                 else
                 {

@@ -59,8 +59,6 @@ namespace UnityEngine
     {
         public static bool isEditor => false;
 
-        public static bool isMobilePlatform => false;
-
         // Read on every access, so an environment variable can move it.
         public static string persistentDataPath
         {

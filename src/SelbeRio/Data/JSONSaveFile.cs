@@ -21,8 +21,8 @@ namespace SelbeRio.Data
 
         /// <summary>
         /// The two flags change nothing. Their only caller, SaveDataManager, passes true
-        /// (Application.isMobilePlatform || worked: the persistent path, where every file is kept
-        /// anyway) and false, whose meaning the code does not show.
+        /// (the persistent path, where every file is kept anyway) and false, whose meaning the code
+        /// does not show.
         /// </summary>
         public JSONSaveFile(string folder, string fileName, bool persistent = true, bool unusedFlag = false)
         {

@@ -273,15 +273,11 @@ namespace SelbeRio.Interface.Data {
         /// </summary>
         private SaveDataManager()
         {
-            bool worked = false;
-
-            worked = true;
-
             // Assigned before the file is opened, so a getInstance() call made while constructing
             // returns this object instead of building another.
             instance = this;
 
-            saveFile = new JSONSaveFile(ProductConfig.getInstance().SAVEFILE_FOLDER_NAME, ProductConfig.getInstance().SETTINGS_FILE_NAME, Application.isMobilePlatform || worked, false);
+            saveFile = new JSONSaveFile(ProductConfig.getInstance().SAVEFILE_FOLDER_NAME, ProductConfig.getInstance().SETTINGS_FILE_NAME, true, false);
 
             //if new file populate from scratch data.
             if (saveFile.newSaveFile)
