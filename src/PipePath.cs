@@ -22,7 +22,7 @@ public class PipePath : MonoBehaviour
         foreach(Transform trans in this.transform){
             var objSeq = trans.GetComponent<ObjectSequence>();
 
-            if(objSeq != null && objSeq.CurrentChildIndex > 0 && objSeq.CurrentChildIndex < 7)
+            if(objSeq != null && objSeq.CurrentChildIndex > 0 && objSeq.CurrentChildIndex < _redPipeIndex)
                 _pathPipes.Add(objSeq);
         }
 
